@@ -205,9 +205,7 @@ public class GamePlayScript : MonoBehaviour {
     /// bird counters.
     /// </summary>
     void btnNextLevel() {
-        int a = PlayerPrefs.GetInt("levelConditions");
-        a = a + 1;
-        PlayerPrefs.SetInt("levelConditions", a);
+        PlayerPrefs.SetInt("levelConditions", PlayerPrefs.GetInt("levelConditions") + 1);
         Application.LoadLevel(Application.loadedLevel);
     }
 
@@ -360,8 +358,8 @@ public class GamePlayScript : MonoBehaviour {
     /// Position is set locally; rotation is set as world-space euler angles.
     /// </summary>
     void moveDeliveryPoint(string name, Vector3 pos, Vector3 rot) {
-        GameObject.Find(name).transform.localPosition = new Vector3(pos.x, pos.y, pos.z);
-        GameObject.Find(name).transform.eulerAngles = new Vector3(rot.x, rot.y, rot.z);
+        GameObject.Find(name).transform.localPosition = pos;
+        GameObject.Find(name).transform.eulerAngles = rot;
     }
 
     void showUnityAd() {

@@ -18,7 +18,7 @@ public class MudScript : MonoBehaviour {
     /// and once makes the fail fire only once.
     /// </summary>
     void OnTriggerStay(Collider other) {
-        if (other.gameObject.tag == ("Mud")) {
+        if (other.gameObject.tag == "Mud") {
             getDamage();
         }
         if (getHealth() == 0 && !once) {
