@@ -32,13 +32,13 @@ public class GamePlayScript : MonoBehaviour {
     /// Latch so the time-out branch in Update runs once per countdown. btncontinue clears it to
     /// allow another time-out.
     /// </summary>
-    bool twotime;
-    string rewarded_ad = "YOUR_UNITY_ADS_GAME_ID";
-    bool _time;
+    bool timeout_handled;
+    string game_id = "YOUR_UNITY_ADS_GAME_ID";
+    bool timer_unset;
     /// <summary>
     /// Allows at most one ad per end of round until btncontinue resets it.
     /// </summary>
-    bool once;
+    bool ad_shown;
     public static GamePlayScript Static;
 
     void Awake() {
@@ -57,9 +57,9 @@ public class GamePlayScript : MonoBehaviour {
         GameManager.Instance.win = false;
         GameManager.Instance.timeover = false;
         GameManager.Instance.first_time = true;
-        twotime = false;
-        _time = true;
-        once = false;
+        timeout_handled = false;
+        timer_unset = true;
+        ad_shown = false;
         timer = GameObject.Find("Timer").GetComponent<tk2dTextMesh>();
         set_timer();
         // Levels above 8 belong to world 2.
@@ -72,7 +72,7 @@ public class GamePlayScript : MonoBehaviour {
         // the countdown start.
         Invoke("ColorChangeToOne", 1.0f);
         if (Advertisement.isSupported) {
-            Advertisement.Initialize(rewarded_ad);
+            Advertisement.Initialize(game_id);
         }
         TsAdsManager.InitializeAdmobInterstitial();
         TsAdsManager.HideAdmob();
@@ -85,7 +85,7 @@ public class GamePlayScript : MonoBehaviour {
         {
             // World 1: running out of time ends the round with the time-over popup and an ad.
             // World 2 instead judges the bird counters.
-            if (Count < 1 && !twotime) {
+            if (Count < 1 && !timeout_handled) {
                 GameManager.Instance.timeover = true;
                 AudioListener.pause = true;
                 // If the round was already won or failed, only the latches are set.
@@ -96,12 +96,12 @@ public class GamePlayScript : MonoBehaviour {
                     aim_null();
                 }
                 onetime = true;
-                twotime = true;
+                timeout_handled = true;
             }
         }
         else if (GameManager.Instance.world == 2){
             // World 2 never sets timeover, so a later rewarded ad always adds time.
-            if (Count < 1 && !twotime)
+            if (Count < 1 && !timeout_handled)
             {
                 AudioListener.pause = true;
                 if (!GameManager.Instance.gameover && !GameManager.Instance.win)
@@ -110,12 +110,12 @@ public class GamePlayScript : MonoBehaviour {
                     check_for_level_completion();
                 }
                 onetime = true;
-                twotime = true;
+                timeout_handled = true;
             }
         }
-        // Runs only once set_timer has finished (_time false) and the HUD is up (onetime false).
-        // Example: Count 65.3 shows "01:05".
-        if (onetime == false && _time == false) {
+        // Runs only once set_timer has finished (timer_unset false) and the HUD is up (onetime
+        // false). Example: Count 65.3 shows "01:05".
+        if (onetime == false && timer_unset == false) {
             Count -= Time.deltaTime;
             float minutes = Mathf.FloorToInt(Count / 60);
             float seconds = Mathf.FloorToInt(Count % 60);
@@ -364,10 +364,10 @@ public class GamePlayScript : MonoBehaviour {
 
     void showUnityAd() {
         AudioListener.pause = true;
-        if (!once)
+        if (!ad_shown)
         {
             TsAdsManager.ShowUnityAd();
-            once = true;
+            ad_shown = true;
         }
     }
     /// <summary>
@@ -439,7 +439,8 @@ public class GamePlayScript : MonoBehaviour {
         TsAdsManager.ShowChartboost();
     }
     /// <summary>
-    /// Seconds allowed per level. Clearing _time lets Update count down once onetime is also false.
+    /// Seconds allowed per level. Clearing timer_unset lets Update count down once onetime is also
+    /// false.
     /// </summary>
     void set_timer()
     {
@@ -507,7 +508,7 @@ public class GamePlayScript : MonoBehaviour {
         {
             Count = 45;
         }
-        _time = false;
+        timer_unset = false;
     }
     /// <summary>
     /// If the "rewardedVideo" placement isn't ready, a notice shows for 1.5 s instead.
@@ -571,8 +572,8 @@ public class GamePlayScript : MonoBehaviour {
         popups[4].SetActive(false);
         set_crosshair();
         onetime = false;
-        twotime = false;
-        once = false;
+        timeout_handled = false;
+        ad_shown = false;
         if (GameManager.Instance.world == 1)
         {
             if (num == 1)
@@ -593,7 +594,7 @@ public class GamePlayScript : MonoBehaviour {
 
         ColorChangeToOne();
         if (Advertisement.isSupported) {
-            Advertisement.Initialize(rewarded_ad);
+            Advertisement.Initialize(game_id);
         }
     }
 }
