@@ -59,8 +59,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            object own = GetComponent<T>();
-            if (own != null) return (T)own;
+            T own = GetComponent<T>();
+            if (own != null) return own;
             return transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(t => t != null);
         }
 
